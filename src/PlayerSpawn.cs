@@ -34,8 +34,7 @@ public class PlayerSpawn : Node2D
 			RemoveChild(charInst);
 			charInst.Free();
 			charInst = Squirrel.Instance();
-			// New characters are added to the parent, not this node.
-			GetParent().AddChild(charInst);
+			AddChild(charInst);
 
 
 
@@ -45,14 +44,14 @@ public class PlayerSpawn : Node2D
 			RemoveChild(charInst);
 			charInst.Free();
 			charInst = Bird.Instance();
-			GetParent().AddChild(charInst);
+			AddChild(charInst);
 		}
 		if (id == 2)
 		{
 			RemoveChild(charInst);
 			charInst.Free();
 			charInst = Fox.Instance();
-			GetParent().AddChild(charInst);
+			AddChild(charInst);
 
 		}
 		

@@ -49,6 +49,7 @@ public class bird : Player
 
 	public override void _Ready()
 	{
+		base._Ready();
 		// A zero jumpForce with canJump false means the bird can only rise by flying.
 		jumpForce = new Vector2(0, 0);
 		affectedByGravity = false;
@@ -132,6 +133,7 @@ public class bird : Player
 
 	public override void _Process(float delta)
 	{
+		base._Process(delta);
 		
 		if (Direction)
 		{

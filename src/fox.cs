@@ -100,6 +100,7 @@ public class fox : Player
 
 	public override void _Ready()
 	{
+		base._Ready();
 
 		// Negative y points up in Godot's 2D coordinates.
 		jumpForce = new Vector2(0, -15);
@@ -110,6 +111,7 @@ public class fox : Player
 
 	public override void _Process(float delta)
 	{
+		base._Process(delta);
 
 		if (Direction)
 		{

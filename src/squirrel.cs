@@ -37,6 +37,7 @@ public class squirrel : Player
     }
     public override void _Ready()
     {
+        base._Ready();
         jumpForce = new Vector2(0, -30);
         affectedByGravity = true;
         canFly = false;
@@ -45,6 +46,7 @@ public class squirrel : Player
     
     public override void _Process(float delta)
     {
+        base._Process(delta);
         // True means the last horizontal input was left (set in _PhysicsProcess), which shows the
         // sprite unflipped.
         if (Direction == true)
