@@ -16,10 +16,10 @@ public class GameTests
 		return new Host(Scenes.Main());
 	}
 
-	private static T Choose<T>(Host game, int id) where T : Player
+	private static Player Choose(Host game, int id)
 	{
 		game.Run("call PlayerSpawn _on_CharactersButton_item_selected " + id);
-		return (T)game.Main.GetNode("PlayerSpawn/" + typeof(T).Name);
+		return (Player)game.Main.GetNode("PlayerSpawn").GetChildren().Cast<Node>().Single();
 	}
 
 	private static void Hold(Host game, string action, int frames)
@@ -58,10 +58,10 @@ public class GameTests
 	[Fact]
 	public void RunnersMoveRightOnTheGroundAndLandAfterAJump()
 	{
-		foreach (Func<Host, Player> choose in new Func<Host, Player>[] { g => Choose<squirrel>(g, 0), g => Choose<fox>(g, 2) })
+		foreach (int id in new[] { 0, 2 })
 		{
 			Host game = NewGame();
-			Player animal = choose(game);
+			Player animal = Choose(game, id);
 			Hold(game, "ui_right", 30);
 			Assert.Equal(200, animal.GlobalPosition.x, 2);
 			Assert.Equal(500, animal.GlobalPosition.y);
@@ -80,7 +80,7 @@ public class GameTests
 	public void BirdFliesUntilItsTimeRunsOutThenFallsAndCanFlyAgainOnLanding()
 	{
 		Host game = NewGame();
-		bird animal = Choose<bird>(game, 1);
+		bird animal = (bird)Choose(game, 1);
 		Hold(game, "ui_up", 30);
 		Assert.Equal(400, animal.GlobalPosition.y, 3);
 
@@ -116,7 +116,7 @@ public class GameTests
 	public void FoxGoesIntoTheCaveAndComesOut()
 	{
 		Host game = NewGame();
-		fox animal = Choose<fox>(game, 2);
+		fox animal = (fox)Choose(game, 2);
 		game.Step(1);
 		game.Run("call PlayerSpawn/fox/PickUp _CaveEntrance Cave");
 		Hold(game, "ui_down", 1);
@@ -133,7 +133,7 @@ public class GameTests
 		foreach ((int id, string area) in new[] { (0, "SquirrelPickUp"), (1, "BirdPickUp"), (2, "PickUp") })
 		{
 			Host game = NewGame();
-			Player animal = new Func<Player>[] { () => Choose<squirrel>(game, 0), () => Choose<bird>(game, 1), () => Choose<fox>(game, 2) }[id]();
+			Player animal = Choose(game, id);
 			string pickUp = "PlayerSpawn/" + animal.Name + "/" + area;
 			Node wood = game.Main.GetNode("Wood"), rocks = game.Main.GetNode("Rocks");
 
@@ -155,7 +155,7 @@ public class GameTests
 		foreach (bool sheltered in new[] { false, true })
 		{
 			Host game = NewGame();
-			fox animal = Choose<fox>(game, 2);
+			fox animal = (fox)Choose(game, 2);
 			if (sheltered)
 				game.Run("call PlayerSpawn/fox _OnShelterBodyEntered PlayerSpawn/fox");
 			game.Run("call PlayerSpawn/fox _OnFireBodyEntered PlayerSpawn/fox");
