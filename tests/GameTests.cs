@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using GarraDor;
 using Godot;
 using Xunit;
 
