@@ -144,10 +144,12 @@ public class ConnectionWindow : Godot.Control
 		}
 		else
 		{
+			String closedStatus = IsServer ? "Server closed!" : "Connection to server closed!";
 			UpdateStatus("Closing connection...", EStatusType.Warning);
 			TerminateConnection();
-			UpdateStatus("Server closed!", EStatusType.Warning);
+			UpdateStatus(closedStatus, EStatusType.Warning);
 			_HostButton.SetText("Host");
+			_JoinButton.SetText("Join");
 		}
 	}
 
@@ -168,9 +170,11 @@ public class ConnectionWindow : Godot.Control
 		}
 		else
 		{
+			String closedStatus = IsServer ? "Server closed!" : "Connection to server closed!";
 			UpdateStatus("Closing connection...", EStatusType.Warning);
 			TerminateConnection();
-			UpdateStatus("Connection to server closed!", EStatusType.Warning);
+			UpdateStatus(closedStatus, EStatusType.Warning);
+			_HostButton.SetText("Host");
 			_JoinButton.SetText("Join");
 		}
 	}
@@ -256,12 +260,12 @@ public class ConnectionWindow : Godot.Control
 
 	public  bool InitializeHost()
 	{
-		// Returns false only when the port field is bad; the host call itself is not checked.
+		// Returns false when the port field is bad or the server could not be created.
 		if (!TryGetPortField(out int port)) return false;
 
 		// Allows up to 32 clients.
 		Connection = GarraDor.KNetworking.InitializeHost(_SceneTree, port, 32);
-		return true;
+		return Connection != null;
 	}
 	public  bool InitializeClient()
 	{

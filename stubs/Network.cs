@@ -20,6 +20,12 @@ namespace Godot
 		}
 	}
 
+	public enum Error
+	{
+		Ok = 0,
+		CantCreate = 20
+	}
+
 	public class NetworkedMultiplayerPeer : Object
 	{
 		internal virtual void Poll(SceneTree tree)
@@ -39,7 +45,7 @@ namespace Godot
 
 		internal bool IsServer => _server != null;
 
-		public void CreateServer(int port, int maxClients)
+		public Error CreateServer(int port, int maxClients)
 		{
 			_maxClients = maxClients;
 			try
@@ -47,10 +53,12 @@ namespace Godot
 				TcpListener server = new TcpListener(IPAddress.Any, port);
 				server.Start();
 				_server = server;
+				return Error.Ok;
 			}
 			catch (SocketException e)
 			{
 				GD.PrintErr("Couldn't create a server on port " + port + ": " + e.Message);
+				return Error.CantCreate;
 			}
 		}
 
@@ -109,12 +117,17 @@ namespace Godot
 			return socket.Poll(0, SelectMode.SelectRead) && socket.Available == 0;
 		}
 
-		protected override void Dispose(bool disposing)
+		public void CloseConnection()
 		{
 			_server?.Stop();
 			foreach (Socket socket in _clients.Values)
 				socket.Close();
 			_client?.Close();
+		}
+
+		protected override void Dispose(bool disposing)
+		{
+			CloseConnection();
 		}
 	}
 }

@@ -220,6 +220,11 @@ namespace Godot
 			_networkPeer = peer;
 		}
 
+		public NetworkedMultiplayerPeer GetNetworkPeer()
+		{
+			return _networkPeer;
+		}
+
 		public bool IsNetworkServer()
 		{
 			return _networkPeer is NetworkedMultiplayerENet peer && peer.IsServer;

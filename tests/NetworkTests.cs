@@ -17,13 +17,19 @@ public class NetworkTests
 		}
 	}
 
-	[Fact]
-	public void HostAndJoinOverLoopback()
+	private static string FreePort()
 	{
 		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
 		probe.Start();
 		string port = ((IPEndPoint)probe.LocalEndpoint).Port.ToString();
 		probe.Stop();
+		return port;
+	}
+
+	[Fact]
+	public void HostAndJoinOverLoopback()
+	{
+		string port = FreePort();
 
 		Host server = new Host(Scenes.ConnectionWindow()), client = new Host(Scenes.ConnectionWindow());
 		ConnectionWindow hostWindow = (ConnectionWindow)server.Main, joinWindow = (ConnectionWindow)client.Main;
@@ -48,5 +54,26 @@ public class NetworkTests
 		joinWindow.OnJoinButtonPressed();
 		Until(() => joinWindow.Status.StartsWith("Failed"), client);
 		Assert.Equal("Failed to connect to server!", joinWindow.Status);
+	}
+
+	[Fact]
+	public void HostingOnABusyPortFailsUntilTheOtherHostTerminates()
+	{
+		string port = FreePort();
+		Godot.SceneTree other = new Godot.SceneTree();
+		Assert.NotNull(GarraDor.KNetworking.InitializeHost(other, int.Parse(port)));
+
+		Host game = new Host(Scenes.ConnectionWindow());
+		ConnectionWindow window = (ConnectionWindow)game.Main;
+		game.Run("call PortField SetText " + port);
+		window.OnHostButtonPressed();
+		Assert.Equal("Could not establish host server!", window.Status);
+		Assert.Null(window.Connection);
+		Assert.Equal("Host", ((Godot.Button)window.GetNode("HostButton")).Text);
+
+		GarraDor.KNetworking.TerminateConnection(other);
+		window.OnHostButtonPressed();
+		Assert.NotNull(window.Connection);
+		window.OnHostButtonPressed();
 	}
 }

@@ -170,7 +170,12 @@ namespace GarraDor
 			KLog.Log( LogChannel, "Initializing network server on localhost \"{0}:{1}\" (MaxClients: [{2}])", Localhost, inPort, inMaxClients );
 
 			NetworkedMultiplayerENet peer = new NetworkedMultiplayerENet();
-			peer.CreateServer( inPort, inMaxClients );
+			Error error = peer.CreateServer( inPort, inMaxClients );
+			if ( error != Error.Ok )
+			{
+				KLog.Error( LogChannel, "Could not create network server on port [{0}] ({1})", inPort, error );
+				return null;
+			}
 
 			inSceneTree.SetNetworkPeer( peer );
 			// Stored as metadata so other code can retrieve this peer from the SceneTree under
@@ -207,7 +212,10 @@ namespace GarraDor
 
 			KLog.Log( LogChannel, "Terminating network connection" );
 
+			NetworkedMultiplayerENet peer = inSceneTree.GetNetworkPeer() as NetworkedMultiplayerENet;
 			inSceneTree.SetNetworkPeer( null );
+			inSceneTree.SetMeta( NETWORK_PEER_META, null );
+			peer?.CloseConnection();
 		}
 	}
 }
