@@ -20,13 +20,12 @@ public class PickUp : Area2D
 
 	public void _on_Area2D_body_entered(Godot.Object Collidingbody)
 	{
-		// Only bodies with Destroy can be picked up; any other body cancels a pending pickup.
+		// Only bodies with Destroy can be picked up.
 		if (Collidingbody.HasMethod("Destroy"))
 		{
 			CanPickUp = true;
 			CurrentlyCollidingWith = Collidingbody;
 		}
-		else CanPickUp = false;
 		
 		
 	}
@@ -67,7 +66,8 @@ public class PickUp : Area2D
 
 	public void _on_Area2D_body_exited(Godot.Object Collidingbody)
 	{
-		CanPickUp = false;
+		if (Collidingbody == CurrentlyCollidingWith)
+			CanPickUp = false;
 	}
 
 	public override void _Process(float delta)

@@ -26,7 +26,6 @@ public class SquirrelPickUp : Area2D
 			CanPickUp = true;
 			CurrentlyCollidingWith = Collidingbody;
 		}
-		else CanPickUp = false;
 
 	}
 
@@ -67,7 +66,8 @@ public class SquirrelPickUp : Area2D
 
 	public void _on_Area2D_body_exited(Godot.Object Collidingbody)
 	{
-		CanPickUp = false;
+		if (Collidingbody == CurrentlyCollidingWith)
+			CanPickUp = false;
 	}
 
 	public override void _Process(float delta)

@@ -137,7 +137,7 @@ public class GameTests
 			Node wood = game.Main.GetNode("Wood"), rocks = game.Main.GetNode("Rocks");
 
 			game.Run("call " + pickUp + " _on_Area2D_body_entered Wood");
-			game.Run("call " + pickUp + " _on_Area2D_body_entered Tree");
+			game.Run("call " + pickUp + " _on_Area2D_body_exited Wood");
 			Hold(game, "Action", 1);
 			Assert.Same(game.Main, wood.GetParent());
 
