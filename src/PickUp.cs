@@ -7,7 +7,7 @@ using System;
 public class PickUp : Area2D
 {
 	private bool CanPickUp = false;
-	private fox x = null;
+	private fox PlayerFox = null;
 	private CaveEntrance CX = null;
 	private Godot.Object CurrentlyCollidingWith;
 	
@@ -37,7 +37,7 @@ public class PickUp : Area2D
 
 			if (CurrentlyCollidingWith.HasMethod("IsWood"))
 			{
-				x.SetMaterial("Wood");
+				PlayerFox.SetMaterial("Wood");
 				CanPickUp = false;
 				// Free runs at once, so CanPickUp is cleared first to stop a second use of the
 				// freed object.
@@ -46,14 +46,14 @@ public class PickUp : Area2D
 			else if (CurrentlyCollidingWith.HasMethod("IsRocks"))
 			{
 
-				x.SetMaterial("Rocks");
+				PlayerFox.SetMaterial("Rocks");
 				CanPickUp = false;
 				CurrentlyCollidingWith.Free();
 			}
 			else if (CurrentlyCollidingWith.HasMethod("IsDirt"))
 			{
 
-				x.SetMaterial("Dirt");
+				PlayerFox.SetMaterial("Dirt");
 				CanPickUp = false;
 				CurrentlyCollidingWith.Free();
 			}
@@ -75,7 +75,7 @@ public class PickUp : Area2D
 		if (Input.IsActionPressed("Action"))
 		{
 			// The parent is looked up on each press rather than cached in _Ready.
-			x = GetParent() as fox;
+			PlayerFox = GetParent() as fox;
 			AddMaterial();
 		}
 
@@ -88,10 +88,10 @@ public class PickUp : Area2D
 		if (Colliding_Area.HasMethod("IsCave"))
 		{
 			GD.Print("cave Collision");
-			x = GetParent() as fox;
+			PlayerFox = GetParent() as fox;
 
 			GD.Print("can Enter");
-			x.CanEnter = true;
+			PlayerFox.CanEnter = true;
 			
 		}
 		else CanPickUp = false;
@@ -105,9 +105,9 @@ public class PickUp : Area2D
 	{
 		if (Colliding_Area.HasMethod("IsCave"))
 		{
-			x = GetParent() as fox;
+			PlayerFox = GetParent() as fox;
 			GD.Print("FarFromCave");
-			x.CanEnter = false;
+			PlayerFox.CanEnter = false;
 		}
 		else CanPickUp = false;
 	}
