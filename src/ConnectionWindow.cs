@@ -105,7 +105,7 @@ public class ConnectionWindow : Godot.Control
 			foreach (String IP in GarraDor.KNetworking.LocalNetworkIPs)
 			{
 				//If the IP is a valid one, add it to the IPs box.
-				if (IP != "-1.-1.-1.-1")
+				if (IP != GarraDor.KNetworking.INVALID_IP)
 				{
 					_HostAddresses.InsertTextAtCursor("\n");
 					_HostAddresses.InsertTextAtCursor(IP);
@@ -225,7 +225,7 @@ public class ConnectionWindow : Godot.Control
 	private  bool TryGetClientAddress(out String outIP)
 	{
 		// The sentinel stays in outIP when the method returns false.
-		outIP = "-1.-1.-1.-1";
+		outIP = GarraDor.KNetworking.INVALID_IP;
 
 		if (!GarraDor.KLog.AssertNotNull(_ClientAddressField, LogChannel,
 			"ClientAddressField was null! Could not get IP address!")) return false;
@@ -243,7 +243,7 @@ public class ConnectionWindow : Godot.Control
 	private  bool TryGetPortField(out int outPort)
 	{
 		// The port stays at -1 when the method returns false.
-		outPort = -1;
+		outPort = GarraDor.KNetworking.INVALID_PORT;
 
 		if (!GarraDor.KLog.AssertNotNull(_PortField, LogChannel,
 			"PortField was null! Could not get IP address!")) return false;
@@ -264,7 +264,7 @@ public class ConnectionWindow : Godot.Control
 		if (!TryGetPortField(out int port)) return false;
 
 		// Allows up to 32 clients.
-		Connection = GarraDor.KNetworking.InitializeHost(_SceneTree, port, 32);
+		Connection = GarraDor.KNetworking.InitializeHost(_SceneTree, port, GarraDor.KNetworking.DEFAULT_MAX_CLIENTS);
 		return Connection != null;
 	}
 	public  bool InitializeClient()
